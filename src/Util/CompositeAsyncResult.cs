@@ -53,7 +53,7 @@ namespace Talrotro.Util
         /// AsyncCallback to be passed and called when child asynchronous operation completes
         /// </summary>
         /// <param name="ar">Asynchronous operation that called <paramref name="ChildCompleteCallback" />.</param>
-        internal void ChildCompleteCallback(IAsyncResult ar)
+        public void ChildCompleteCallback(IAsyncResult ar)
         {
             CheckComplete();
         }
