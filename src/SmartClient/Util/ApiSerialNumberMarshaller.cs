@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
-using Talrotro.SmartClient.Util.Utilities.Xml;
 using System.Security.Permissions;
 using System.IO;
 

@@ -4,7 +4,6 @@ using Talrotro.SmartClient.Util.Deployment;
 using System.Security;
 using System.Security.Permissions;
 using System.Runtime.ConstrainedExecution;
-using Talrotro.SmartClient.Util.Win32;
 using System.Xml;
 using System.Xml.Serialization;
 using Talrotro.SmartClient.Util;

@@ -88,11 +88,11 @@ namespace Talrotro.SmartClient.Util
 
                 // This branch covers an ancestor that ends in a separator. For "C:\a\" and
                 // "C:\a\b.txt" the remainder is "b.txt", which is returned as is.
-                if (relativeLength >= 1 && relativePath[0] != '\\' && ancestor[ancestor.Length - 1] == '\\')
+                if (relativeLength >= 1 && relativePath[0] != Path.DirectorySeparatorChar && ancestor[ancestor.Length - 1] == Path.DirectorySeparatorChar)
                 {
                     return relativePath;
                 }
-                else if (relativeLength >= 2 && relativePath[0] == '\\' && ancestor[ancestor.Length - 1] != '\\')
+                else if (relativeLength >= 2 && relativePath[0] == Path.DirectorySeparatorChar && ancestor[ancestor.Length - 1] != Path.DirectorySeparatorChar)
                 {
                     // This branch covers an ancestor with no trailing separator. For "C:\a" and
                     // "C:\a\b.txt" the remainder is "\b.txt", which loses its leading separator.

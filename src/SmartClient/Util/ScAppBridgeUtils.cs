@@ -94,6 +94,7 @@ namespace Talrotro.SmartClient.Util
                         if(imageId != data.ImageId)
                         {
                             Logger.WriteLine(ILoggingLevel.ERROR, "Expected image id {0}, got {1}", data.ImageId, imageId);
+                            data = null;
                         }
                         else
                         {

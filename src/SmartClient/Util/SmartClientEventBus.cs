@@ -37,11 +37,11 @@ namespace Talrotro.SmartClient.Util
                     {
                         // Checked again under the lock so that two threads racing past the outer
                         // null check connect only once.
-                        if (s_endpoint == null || s_endpoint.Status == ConnectionStatus.NotConnected)
+                        if (s_endpoint == null || s_endpoint.Status == EventEndPointStatus.NotConnected)
                         {
                             // The client name carries this process id, so each host process shows
                             // up as its own client on the broker.
-                            s_endpoint = EventBus.Connect(SC_DOMAIN, SC_SESSION, string.Format("ixtelio:{0}", Process.GetCurrentProcess().Id), shareable: true);
+                            s_endpoint = EventBus.Connect(SC_DOMAIN, SC_SESSION, string.Format("ixtelio:{0}", Process.GetCurrentProcess().Id));
 
                             Util.Logger.WriteLine(Util.ILoggingLevel.INFO, "event endpoint connected to broker '" + s_endpoint.BrokerId + "'");
 
@@ -52,7 +52,7 @@ namespace Talrotro.SmartClient.Util
 
                                 // Only one retry is made. If the second broker still does not
                                 // match, that endpoint is kept anyway.
-                                s_endpoint = EventBus.Connect(SC_DOMAIN, SC_SESSION, string.Format("ixtelio:{0}", Process.GetCurrentProcess().Id), shareable: true);
+                                s_endpoint = EventBus.Connect(SC_DOMAIN, SC_SESSION, string.Format("ixtelio:{0}", Process.GetCurrentProcess().Id));
 
                                 Util.Logger.WriteLine(Util.ILoggingLevel.INFO, "event endpoint connected to broker '" + s_endpoint.BrokerId + "'");
                             }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Talrotro.SmartClient.Util;
 using Talrotro.SmartClient.Util.AssemblyBinding;
-using Talrotro.SmartClient.Util.Serialization;
 
 namespace Talrotro.SmartClient.Util.Deployment
 {

@@ -1,0 +1,37 @@
+namespace Talrotro.SmartClient.Util.Deployment
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9032.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class GetApplicationsAndVersions2CompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal GetApplicationsAndVersions2CompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+                base(exception, cancelled, userState)
+        {
+            this.results = results;
+        }
+
+        /// <remarks/>
+        public JaltetraApplication[] Result
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return ((JaltetraApplication[])(this.results[0]));
+            }
+        }
+
+        /// <remarks/>
+        public JaltetraVersion[] Versions
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return ((JaltetraVersion[])(this.results[1]));
+            }
+        }
+    }
+}

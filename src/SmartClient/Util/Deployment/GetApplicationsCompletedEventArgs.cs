@@ -1,0 +1,27 @@
+namespace Talrotro.SmartClient.Util.Deployment
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9032.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class GetApplicationsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal GetApplicationsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+                base(exception, cancelled, userState)
+        {
+            this.results = results;
+        }
+
+        /// <remarks/>
+        public JaltetraApplication[] Result
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return ((JaltetraApplication[])(this.results[0]));
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Talrotro.SmartClient.Util.Deployment
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9032.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class GetFullVersionInfo2CompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal GetFullVersionInfo2CompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+                base(exception, cancelled, userState)
+        {
+            this.results = results;
+        }
+
+        /// <remarks/>
+        public FullVersionInfo Result
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return ((FullVersionInfo)(this.results[0]));
+            }
+        }
+    }
+}
