@@ -10,7 +10,7 @@ namespace Talrotro.Tests
     [Collection(SmartClientStateCollection.Name)]
     public class SmartClientLoggingTests
     {
-        private static string ReadLog(string fileName)
+        internal static string ReadLog(string fileName)
         {
             string path = Path.Combine(SmartClientLogFolder.Path, fileName);
             if (!File.Exists(path))

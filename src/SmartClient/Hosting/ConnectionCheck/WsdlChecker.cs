@@ -23,6 +23,7 @@ namespace Talrotro.SmartClient.Hosting.ConnectionCheck
                 reader.XmlResolver = null;
                 XmlDocument doc = new XmlDocument();
                 doc.Load(reader);
+                resp.Close();
                 Check(doc);
             }
             catch (WsdlException x)
