@@ -94,7 +94,7 @@ namespace Talrotro.Tests
             helper.ProcessImageById(7, 100, "/img/7.png", null);
             Assert.True(replies.TryTake(out reply, 10000));
             Assert.Equal("again", reply);
-            Assert.Equal(0, replies.Count);
+            Assert.Empty(replies);
         }
 
         private static void FireFromOtherDomain()

@@ -46,6 +46,20 @@ namespace Talrotro.Tests
         }
 
         [Fact]
+        public void JaltetraStopwatch_LogsHowLongItsBlockTook()
+        {
+            ConfigSettings.Initialize(ScRunMode.UCSCPF_LOCAL_SC_MODE, SmartClientTestDomains.UserTerminalProperties());
+            string marker = Guid.NewGuid().ToString("N");
+            JaltetraStopwatch watch;
+            using (watch = JaltetraStopwatch.StartNew(marker))
+            {
+                System.Threading.Thread.Sleep(30);
+            }
+            Assert.InRange(watch.ElapsedMilliseconds, 30, 10000);
+            Assert.Contains(marker + " took: " + watch.ElapsedMilliseconds + "ms.", ReadLog("ixteliostartup.log"));
+        }
+
+        [Fact]
         public void Logger_DropsEntriesBelowConfiguredLevel_DebugTraceFeatureLetsThemThrough()
         {
             ConfigSettings.Initialize(ScRunMode.UCSCPF_LOCAL_SC_MODE, SmartClientTestDomains.UserTerminalProperties());

@@ -226,5 +226,30 @@ namespace Talrotro.Tests
             AppDomain.CurrentDomain.SetData("result", string.Join(" ", ConfigSettings.IsInitialized,
                 s.IsInitializedFromDomainSlot, s.UserTerminal.User.Uuid, s.UserTerminal.ProxyPort, s.LogLevel));
         }
+
+        [Fact]
+        public void TestSupport_ReadsWholeLineSwitchesFromIxtelioDat()
+        {
+            string file = Path.Combine(Environment.CurrentDirectory, "ixtelio.dat");
+            Assert.False(File.Exists(file));
+            File.WriteAllLines(file, new[] { "TESTING_NO_RUNNABLE_VERSION", "TESTING_APPLICATION_STARTUP_EXCEPTION " });
+            AppDomain domain = SmartClientTestDomains.Create();
+            try
+            {
+                domain.DoCallBack(ReadTestSwitches);
+                Assert.Equal("True False False", domain.GetData("result"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                File.Delete(file);
+            }
+        }
+
+        private static void ReadTestSwitches()
+        {
+            AppDomain.CurrentDomain.SetData("result", string.Join(" ", TestSupport.IsTestingNoRunnableVersion,
+                TestSupport.IsTestingBeginRequestApplicationException, TestSupport.IsTestingApplicationStartupException));
+        }
     }
 }
