@@ -157,7 +157,6 @@ namespace Talrotro.Messaging
                     }
                 }
             });
-            ThreadPool.QueueUserWorkItem(_ => _writer.Dispatch());
             return ar;
         }
 
@@ -349,7 +348,7 @@ namespace Talrotro.Messaging
         private readonly ConnectionInfo _info;
         private readonly Dictionary<string, Channel> _channels = new Dictionary<string, Channel>();
         private readonly object _writeLock = new object();
-        private readonly ThreadNeutralDispatcher _writer = new ThreadNeutralDispatcher(false);
+        private readonly ThreadNeutralDispatcher _writer = new ThreadNeutralDispatcher(true);
         private volatile RawConnection _raw;
         private volatile IConnectionEventListener _listener;
         private volatile IConnectionStatusEventListener _statusListener;

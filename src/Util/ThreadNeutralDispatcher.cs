@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Threading;
 
 namespace Talrotro.Util
 {
@@ -20,11 +21,11 @@ namespace Talrotro.Util
         }
 
         /// <summary>Constructs a dispatcher.</summary>
-        /// <param name="dispatchOnEnqueue">if true, each queued item is dispatched at once on the
-        /// thread that queues it; otherwise items wait for <see cref="Dispatch"/>.</param>
-        public ThreadNeutralDispatcher(bool dispatchOnEnqueue)
+        /// <param name="dispatchOnThreadPool">if true, queuing an item also has a thread of the pool
+        /// call <see cref="Dispatch"/>; otherwise items wait for a caller of Dispatch.</param>
+        public ThreadNeutralDispatcher(bool dispatchOnThreadPool)
         {
-            _dispatchOnEnqueue = dispatchOnEnqueue;
+            _dispatchOnThreadPool = dispatchOnThreadPool;
         }
 
         /// <summary>The monitor told of the queue depth and delays; may be null.</summary>
@@ -52,9 +53,9 @@ namespace Talrotro.Util
                 monitor.CheckQueueDepth(depth);
             }
 
-            if (_dispatchOnEnqueue)
+            if (_dispatchOnThreadPool)
             {
-                Dispatch();
+                ThreadPool.QueueUserWorkItem(_ => Dispatch());
             }
         }
 
@@ -109,7 +110,7 @@ namespace Talrotro.Util
         }
 
         private readonly Queue<CallbackWorkItem> _queue = new Queue<CallbackWorkItem>();
-        private readonly bool _dispatchOnEnqueue;
+        private readonly bool _dispatchOnThreadPool;
         private bool _dispatching;
         private bool _disposed;
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Talrotro.Util;
 
 namespace Talrotro.Messaging.EventBus
@@ -159,7 +158,6 @@ namespace Talrotro.Messaging.EventBus
         {
             Msg.Request msg = ((EventBusRequest)args.Request).Msg;
             d_dispatcher.EnqueueCallback(new CallbackWorkItem() { Callback = (s, e) => Deliver(msg) });
-            ThreadPool.QueueUserWorkItem(_ => d_dispatcher.Dispatch());
         }
 
         public void OnEndPointStatusChanged(IServiceEndPoint sender, EndPointStatusChangedEventArgs args)
@@ -267,7 +265,7 @@ namespace Talrotro.Messaging.EventBus
 
         private Connection d_connection;
         private IServiceEndPoint d_endpoint;
-        private readonly ThreadNeutralDispatcher d_dispatcher = new ThreadNeutralDispatcher(false);
+        private readonly ThreadNeutralDispatcher d_dispatcher = new ThreadNeutralDispatcher(true);
         private readonly Dictionary<string, Tuple<EventHandler<TopicEventArgs>, EventHandler<AdminEventArgs>>> d_handlers
             = new Dictionary<string, Tuple<EventHandler<TopicEventArgs>, EventHandler<AdminEventArgs>>>();
     }
