@@ -168,6 +168,9 @@ namespace Talrotro.Tests
             Assert.Throws<InvalidOperationException>(() => a.Subscribe("m", new OpenTopicParams { OpenMode = OpenTopicMode.OpenExisting }));
             a.Subscribe("m", new OpenTopicParams { OpenMode = OpenTopicMode.CreateNew, IsOwner = true });
             Assert.Throws<InvalidOperationException>(() => a.Subscribe("m", new OpenTopicParams { OpenMode = OpenTopicMode.CreateNew }));
+            // the refusal keeps the handlers the topic had
+            Publish(a, "m", "still heard");
+            Assert.Equal("still heard", a.NextEvent().Content);
             Assert.Equal("a", a.EndPoint.SubscribeEx("m", new OpenTopicParams { OpenMode = OpenTopicMode.OpenExisting }, null).Owner);
         }
 
@@ -175,6 +178,7 @@ namespace Talrotro.Tests
         public void Queries_ReportTopicAndBroker()
         {
             Peer a = Connect("a");
+            Connect("a");
             a.Subscribe("q", new OpenTopicParams { IsCloseEnd = true, NumOfParticipants = 3, NoEcho = true });
             TopicInfo info = a.EndPoint.QueryTopicInfo("q");
             Assert.Equal("q", info.Topic);
@@ -188,6 +192,11 @@ namespace Talrotro.Tests
             Assert.Equal(AdminEventType.BROKER_INFO, broker.EventType);
             Assert.Contains(_broker.BrokerId, broker.Properties["print"]);
             Assert.Contains("topic=q", broker.Properties["print"]);
+            string print = broker.Properties["print"];
+            int clients = print.IndexOf("Clients:");
+            string clientLines = print.Substring(clients, print.IndexOf("Subscriptions:") - clients);
+            Assert.Contains("  a class=a", clientLines);
+            Assert.Contains("  a-1 class=a", clientLines);
         }
 
         [Fact]
@@ -198,10 +207,13 @@ namespace Talrotro.Tests
             b.EndPoint.OnStatusChanged += (s, e) => statuses.Add(e.Status);
             a.Subscribe("t");
             b.Subscribe("t");
+            b.Subscribe("orphan");
             a.NextAdmin(AdminEventType.JOIN);
 
             b.EndPoint.Disconnect();
             Assert.Equal("b", a.NextAdmin(AdminEventType.LEAVE).Properties["ClientId"]);
+            // the topic that only b held is dropped
+            a.Subscribe("orphan", new OpenTopicParams { OpenMode = OpenTopicMode.CreateNew });
             EventEndPointStatus status;
             Assert.True(statuses.TryTake(out status, 5000));
             Assert.Equal(EventEndPointStatus.NotConnected, status);

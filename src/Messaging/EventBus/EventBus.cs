@@ -271,6 +271,10 @@ namespace Talrotro.Messaging.EventBus
 
         public StringBuilder print(StringBuilder sb)
         {
+            foreach (var client in d_clientsById.Values)
+            {
+                sb.AppendLine($"  {client.ClientId} class={client.ClientClassId}");
+            }
             return sb;
         }
 
@@ -804,6 +808,13 @@ namespace Talrotro.Messaging.EventBus
 
         private void GC()
         {
+            foreach (var topic in d_topics.GetTopics())
+            {
+                if (d_subscriptions.FindSubscriptionsByInternalTopicId(topic.InternalTopicId).Count == 0)
+                {
+                    d_topics.CloseTopic(topic.SessionId, topic.TopicId);
+                }
+            }
         }
 
         private EventBusResponse BuildGenericResponse(int code, string desc)

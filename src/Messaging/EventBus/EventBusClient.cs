@@ -90,7 +90,9 @@ namespace Talrotro.Messaging.EventBus
                 }
             };
 
-            // The handlers are in place before the broker can forward anything.
+            // The handlers are in place before the broker can forward anything; a refusal puts
+            // back those the topic had before.
+            var previous = FindHandlers(topic);
             lock (d_handlers)
             {
                 d_handlers[topic] = Tuple.Create(eventHandler, adminEventHandler);
@@ -101,7 +103,11 @@ namespace Talrotro.Messaging.EventBus
             }
             catch
             {
-                RemoveHandlers(topic);
+                lock (d_handlers)
+                {
+                    if (previous == null) d_handlers.Remove(topic);
+                    else d_handlers[topic] = previous;
+                }
                 throw;
             }
         }

@@ -57,6 +57,11 @@ namespace Talrotro.Messaging.EventBus
             }
         }
 
+        public List<Topic> GetTopics()
+        {
+            return new List<Topic>(d_topics.Values);
+        }
+
         public void Clear()
         {
             foreach (var topic in d_topics.Values)
