@@ -46,6 +46,17 @@ namespace Talrotro.Tests
         }
 
         [Fact]
+        public void Logger_CreatesTheLogFolderInAFreshTempFolder()
+        {
+            string talrotro = Path.GetDirectoryName(SmartClientLogFolder.Path);
+            if (Directory.Exists(talrotro)) Directory.Delete(talrotro, true);
+            string marker = Guid.NewGuid().ToString("N");
+            Logger.WriteLine(ILoggingLevel.ERROR, "quota {0}", marker);
+            Assert.True(Directory.Exists(SmartClientLogFolder.Path));
+            Assert.Contains("quota " + marker, ReadLog("ixteliostartup.log"));
+        }
+
+        [Fact]
         public void JaltetraStopwatch_LogsHowLongItsBlockTook()
         {
             ConfigSettings.Initialize(ScRunMode.UCSCPF_LOCAL_SC_MODE, SmartClientTestDomains.UserTerminalProperties());
@@ -121,6 +132,7 @@ namespace Talrotro.Tests
         {
             string fileName = "shrink" + Guid.NewGuid().ToString("N") + ".log";
             string path = Path.Combine(SmartClientLogFolder.Path, fileName);
+            Directory.CreateDirectory(SmartClientLogFolder.Path);
             using (var writer = new StreamWriter(path))
             {
                 writer.WriteLine("first line");

@@ -18,8 +18,8 @@ namespace Talrotro.Tests
     }
 
     /// <summary>
-    /// Makes the temp folder's Talrotro/Log, where TraceFileWriter writes (with MONO_IOMAP=all),
-    /// and removes what it made again.
+    /// Notes whether the temp folder's Talrotro/Log, where TraceFileWriter writes (with
+    /// MONO_IOMAP=all), is there, and removes what the tests made of it.
     /// </summary>
     public sealed class SmartClientLogFolder : IDisposable
     {
@@ -30,7 +30,6 @@ namespace Talrotro.Tests
         {
             string parent = System.IO.Path.GetDirectoryName(Path);
             _created = !Directory.Exists(parent) ? parent : !Directory.Exists(Path) ? Path : null;
-            Directory.CreateDirectory(Path);
         }
 
         public void Dispose()
@@ -218,6 +217,31 @@ namespace Talrotro.Tests
             {
                 AppDomain.Unload(domain);
             }
+        }
+
+        [Fact]
+        public void MarshalToDomain_WithoutUserTerminal_ChildInitializesIt()
+        {
+            ConfigSettings.Initialize(ScRunMode.UCSCPF_LOCAL_SC_MODE);
+            AppDomain domain = SmartClientTestDomains.Create();
+            try
+            {
+                ConfigSettings.Instance.MarshalToDomain(domain);
+                domain.DoCallBack(InitializeUserTerminalInChild);
+                Assert.Equal("2001 1001 8080", domain.GetData("result"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void InitializeUserTerminalInChild()
+        {
+            ConfigSettings.Instance.InitializeUserTerminal(SmartClientTestDomains.UserTerminalProperties());
+            Logger.WriteLine(ILoggingLevel.INFO, "user terminal set in child domain");
+            ConfigSettings.UserTerminalSettings s = ConfigSettings.Instance.UserTerminal;
+            AppDomain.CurrentDomain.SetData("result", string.Join(" ", s.User.Uuid, s.Terminal.SerialNumber, s.ProxyPort));
         }
 
         private static void ReadMarshalledSettings()

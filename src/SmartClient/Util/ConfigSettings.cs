@@ -828,8 +828,6 @@ namespace Talrotro.SmartClient.Util
             if (instance != null)
             {
                 instance._isInitializedFromDomainSlot = true;
-                // ToString reads UserTerminal, which throws if the user/terminal settings were
-                // never initialized.
                 Logger.WriteLine(ILoggingLevel.INFO, instance.ToString());
                 return instance;
             }
@@ -841,7 +839,7 @@ namespace Talrotro.SmartClient.Util
             StringBuilder building = new StringBuilder();
             const string CRLF = "\r\n";            
             building.Append("ConfigSettings").Append(CRLF);
-            building.Append(UserTerminal.ToString()).Append(CRLF);
+            building.Append(_userTerminalSettings.ToString()).Append(CRLF);
             building.Append("LogLevel=").Append(_logLevel).Append(CRLF);
             building.Append("ParentProcessHandle=").Append(_parentProcessHandle);
             return building.ToString();

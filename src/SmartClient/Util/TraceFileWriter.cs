@@ -77,8 +77,8 @@ namespace Talrotro.SmartClient.Util
         {
             FileName = fileName;
 
-            // The file is the temp folder plus "\Talrotro\Log\". That folder is not created here,
-            // so writes fail with IOException if it is missing.
+            // The file is the temp folder plus "\Talrotro\Log\"; PrepareStream creates that folder
+            // when it is missing.
             _logFile = new System.IO.FileInfo( Path.GetTempPath() + "\\Talrotro\\Log\\" + FileName);
             // The static event fans one timer tick out to every live writer, and each writer also
             // has its own timer.
@@ -256,6 +256,7 @@ namespace Talrotro.SmartClient.Util
         {
             if (_logStream == null)
             {
+                _logFile.Directory.Create();
                 _logStream = new FileStream(_logFile.FullName, FileMode.Append, FileAccess.Write,
                     FileShare.Read | FileShare.Write | FileShare.Delete);
             }
