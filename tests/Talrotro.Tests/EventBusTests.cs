@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Talrotro.Messaging.EventBus;
+using Msg = Talrotro.Messaging.EventBus.Msg;
 using Xunit;
 
 namespace Talrotro.Tests
@@ -147,6 +148,22 @@ namespace Talrotro.Tests
             other.NextAdmin(AdminEventType.LEAVE);
             Assert.Equal("owner", other.NextAdmin(AdminEventType.TOPIC_CLOSE).Properties["ClientId"]);
             Assert.Throws<InvalidOperationException>(() => other.EndPoint.QueryTopicInfo("room"));
+        }
+
+        [Fact]
+        public void AdminEventMsgs_AreEqualOnlyWithTheSameProperties()
+        {
+            Func<string, string, Msg.Request> join = (name, value) => new Msg.Request
+            {
+                AdminEvent = new Msg.AdminEvent
+                {
+                    EventType = "JOIN", Topic = "t",
+                    Properties = new List<Msg.Property> { new Msg.Property { Name = name, Value = value } },
+                },
+            };
+            Assert.Equal(join("ClientId", "a"), join("ClientId", "a"));
+            Assert.NotEqual(join("ClientId", "a"), join("ClientId", "b"));
+            Assert.NotEqual(join("ClientId", "a"), join("Owner", "a"));
         }
 
         [Fact]

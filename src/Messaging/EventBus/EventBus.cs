@@ -296,7 +296,7 @@ namespace Talrotro.Messaging.EventBus
         {
             var pipeName = GetPipeName(domain);
 
-            var broker = new EventBusBroker(pipeName);
+            var broker = new EventBusBroker(pipeName, enableMsgTrace);
             broker.Start();
 
             return broker;
@@ -334,12 +334,15 @@ namespace Talrotro.Messaging.EventBus
         private TopicManager d_topics = new TopicManager();
         private SubscriptionManager d_subscriptions = new SubscriptionManager();
         private object d_lock = new object();
+        private bool d_enableMsgTrace;
 
-        public EventBusBroker(string domain)
+        public EventBusBroker(string domain, bool enableMsgTrace)
         {
+            d_enableMsgTrace = enableMsgTrace;
+
             // prepare broker info
             var processId = Process.GetCurrentProcess().Id;
-            BrokerId = $"domain:{processId}";
+            BrokerId = $"{domain}:{processId}";
 
             // create & start server with listening pipe connection
             var connInfo = new ConnectionInfo()
@@ -471,6 +474,7 @@ namespace Talrotro.Messaging.EventBus
 
             var clientClassId = req.Id;
             Client client = null;
+            endpoint.EnableMsgTrace = d_enableMsgTrace;
 
             lock (d_lock)
             {
@@ -864,7 +868,7 @@ namespace Talrotro.Messaging.EventBus
             var tokens = targetIds.Trim().Split(',');
             foreach (var token in tokens)
             {
-                if (token == clientId) return true;
+                if (token.Trim() == clientId) return true;
             }
 
             return false;

@@ -93,7 +93,7 @@ namespace Talrotro.Messaging.EventBus
         void Publish(TopicEvent topicEvent);
 
         /// <summary>
-        /// Request the broker to publish topic event to specified set of recipients. Example: targetIds = "{id1} {id2} {id3}"
+        /// Request the broker to publish topic event to specified set of recipients. Example: targetIds = "{id1},{id2},{id3}"
         /// </summary>
         /// <param name="topicEvent">Event to publish</param>
         /// <param name="targetIds">All target recipients of this event</param>

@@ -35,7 +35,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_Id ?? "").GetHashCode();
 		}
 
 		// Members

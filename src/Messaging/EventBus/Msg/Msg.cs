@@ -78,10 +78,9 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			// Equals is overridden but the hash stays the reference-based one, so two instances
-			// that are Equal will usually hash differently. These objects will not match each
-			// other as dictionary or set keys.
-			return base.GetHashCode();
+			// Built from the fields Equals compares, so equal messages hash alike.
+			return (d_SessionId ?? "").GetHashCode() ^ (d_Topic ?? "").GetHashCode() ^ (d_PublisherId ?? "").GetHashCode() ^ (d_TargetId ?? "").GetHashCode()
+				^ (d_Content ?? "").GetHashCode();
 		}
 
 		// Members
@@ -202,7 +201,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_NumOfParticipants << 8) ^ (d_OpenMode << 4) ^ (d_IsCloseEnd ? 1 : 0) ^ (d_IsOwner ? 2 : 0) ^ (d_NoEcho ? 4 : 0);
 		}
 
 		// Members
@@ -288,7 +287,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_SessionId ?? "").GetHashCode() ^ (d_Topic ?? "").GetHashCode() ^ (d_Id ?? "").GetHashCode();
 		}
 
 		// Members
@@ -358,7 +357,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_SessionId ?? "").GetHashCode() ^ (d_Topic ?? "").GetHashCode() ^ (d_Id ?? "").GetHashCode();
 		}
 
 		// Members
@@ -417,7 +416,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_SessionId ?? "").GetHashCode() ^ (d_Topic ?? "").GetHashCode();
 		}
 
 		// Members
@@ -477,7 +476,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_Name ?? "").GetHashCode() ^ (d_Value ?? "").GetHashCode();
 		}
 
 		// Members
@@ -541,11 +540,13 @@ namespace Talrotro.Messaging.EventBus.Msg
 				if (d_Topic != null) {
 					if (!d_Topic.Equals(rhs.d_Topic)) return false;
 				}
-				// The Properties lists are compared only for null-ness and length, never item by
-				// item. Two events with the same count but different properties compare equal.
+				// The Properties lists are compared item by item, in order, with Property.Equals.
 				if (d_Properties != null || rhs.d_Properties != null) {
 					if (d_Properties == null || rhs.d_Properties == null) return false;
 					if (d_Properties.Count != rhs.d_Properties.Count) return false;
+					for (int i = 0; i < d_Properties.Count; i++) {
+						if (!Equals(d_Properties[i], rhs.d_Properties[i])) return false;
+					}
 				}
 				return true;
 			}
@@ -555,7 +556,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_EventType ?? "").GetHashCode() ^ (d_SessionId ?? "").GetHashCode() ^ (d_Topic ?? "").GetHashCode();
 		}
 
 
@@ -800,7 +801,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (int) d_selectionId ^ (d_selection == null ? 0 : d_selection.GetHashCode());
 		}
 
 		// toJsonString
@@ -1007,7 +1008,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return d_Code ^ (d_Description ?? "").GetHashCode();
 		}
 
 
@@ -1059,7 +1060,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (d_Id ?? "").GetHashCode() ^ (d_BrokerId ?? "").GetHashCode();
 		}
 
 
@@ -1225,7 +1226,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 		// Hash Table
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (int) d_selectionId ^ (d_selection == null ? 0 : d_selection.GetHashCode());
 		}
 
 		// toJsonString
