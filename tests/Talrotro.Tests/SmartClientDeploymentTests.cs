@@ -167,8 +167,21 @@ namespace Talrotro.Tests
             Assert.Equal("SmartClientDirFileList", dirList["key"]);
             Assert.Contains("<Name>Talrotro.SmartClient.dll</Name>", dirList["data"]);
 
-            GatewayTasks.ProcessCommand("g scminidumps");
-            Assert.Equal("SCMiniDumps", _stub.Last("WriteGatewayResponse")["key"]);
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gw-" + Guid.NewGuid().ToString("N") + ".log");
+            File.WriteAllText(log, "if (a < b && c > d) failed");
+            try
+            {
+                GatewayTasks.ProcessCommand("g scminidumps");
+            }
+            finally
+            {
+                File.Delete(log);
+            }
+            Call dumps = _stub.Last("WriteGatewayResponse");
+            Assert.Equal("SCMiniDumps", dumps["key"]);
+            var report = new System.Xml.XmlDocument();
+            report.LoadXml(dumps["data"]);
+            Assert.Equal("if (a < b && c > d) failed", report.DocumentElement[Path.GetFileName(log)].InnerText);
         }
 
         [Fact]
@@ -201,6 +214,8 @@ namespace Talrotro.Tests
         [Fact]
         public void DeleteApplicationVersion_DeletesOnlyThatVersion()
         {
+            GatewayTasks.DeleteApplicationVersion(_apps, "1", "V2");
+            Assert.True(Directory.Exists(Path.Combine(_apps, "A1", "A1-V2")));
             GatewayTasks.DeleteApplicationVersion(_apps, "A1", "A1-V2");
             Assert.False(Directory.Exists(Path.Combine(_apps, "A1", "A1-V2")));
             Assert.True(Directory.Exists(Path.Combine(_apps, "A1", "A1-V1")));

@@ -157,5 +157,28 @@ namespace Talrotro.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void TraceFileWriter_DisposeLetsTheBatchBeingWrittenFinish()
+        {
+            string fileName = "dispose" + Guid.NewGuid().ToString("N") + ".log";
+            var file = new FileInfo(Path.Combine(SmartClientLogFolder.Path, fileName));
+            TraceFileWriter log = TraceFileWriter.GetInstance(fileName);
+            Exception error = null;
+            var writing = new System.Threading.Thread(() =>
+            {
+                try { log.Record(new string('x', 1 << 25), ILoggingLevel.INFO); }
+                catch (Exception e) { error = e; }
+            });
+            writing.Start();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => { file.Refresh(); return file.Exists && file.Length > 1 << 20; }, 10000));
+            log.Dispose();
+            writing.Join();
+            file.Refresh();
+            long written = file.Length;
+            file.Delete();
+            Assert.Null(error);
+            Assert.True(written > 1 << 25, "the entry was cut off at " + written);
+        }
     }
 }

@@ -39,7 +39,8 @@ namespace Talrotro.Tests
             Assert.False(AllowedVersionStrings.GetSpecificVersion("latest-installed,1.2", out version));
             Assert.False(AllowedVersionStrings.GetSpecificVersion("require-specific-version,beta", out version));
             Assert.Null(version);
-            Assert.Throws<FormatException>(() => AllowedVersionStrings.GetSpecificVersion("require-specific-version,1.2.", out version));
+            Assert.False(AllowedVersionStrings.GetSpecificVersion("require-specific-version,1.2.", out version));
+            Assert.False(AllowedVersionStrings.GetSpecificVersion("require-specific-version,1", out version));
             Assert.Equal(new[] { "1.2.", "3.4" }, AllowedVersionStrings.GetVersionStrings("latest-installed,1.2.*,3.4-beta"));
         }
 

@@ -38,9 +38,12 @@ namespace Talrotro.SmartClient.Util
             return false;
          }
          
-         // GetVersion can keep a trailing or doubled '.', as in "1.2.", and new Version then
-         // throws rather than returning false.
-         version = (new Version(v)).ToString();
+         // GetVersion can keep a lone major number or a trailing or doubled '.', as in "1.2.",
+         // which is not a proper version either.
+         Version parsed;
+         if (!Version.TryParse(v, out parsed))
+            return false;
+         version = parsed.ToString();
 
          return true;
       }

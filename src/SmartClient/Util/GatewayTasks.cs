@@ -83,9 +83,9 @@ namespace Talrotro.SmartClient.Util
                 // nothing here catches that, so the whole report would fail.
                 foreach (ProcessModule pm in process.Modules)
                 {
-                    // The module name is passed as the namespace argument, not the element name,
-                    // so every entry is a "ModuleName" element in that module's namespace.
-                    xmlTextWriter.WriteStartElement("ModuleName", pm.ModuleName);
+                    xmlTextWriter.WriteStartElement("Module");
+                    xmlTextWriter.WriteElementString("ModuleName",
+                        pm.ModuleName);
                     xmlTextWriter.WriteElementString("BaseAddress",
                         pm.BaseAddress.ToString());
                     xmlTextWriter.WriteElementString("FileName",
@@ -209,14 +209,13 @@ namespace Talrotro.SmartClient.Util
             string[] applicationDirectories = Directory.GetDirectories(appsBaseDirectory);
             foreach (string applicationDirectory in applicationDirectories)
             {
-                // Matching is by suffix only, so the id "12" also matches a directory named "112".
-                // Only the first match is handled, then the method returns.
-                if (applicationDirectory.EndsWith(applicationId))
+                // The application and version directories must have exactly the given names.
+                if (Path.GetFileName(applicationDirectory) == applicationId)
                 {
                     string[] versionDirectories = Directory.GetDirectories(applicationDirectory);
                     foreach (string versionDirectory in versionDirectories)
                     {
-                        if (versionDirectory.EndsWith(versionNum))
+                        if (Path.GetFileName(versionDirectory) == versionNum)
                         {
                             // When the directory is refused, the version loop stops and nothing is
                             // deleted.
@@ -301,9 +300,7 @@ namespace Talrotro.SmartClient.Util
                         try
                         {
                             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(file);
-                            // The version details are written under a second "Name" element, next
-                            // to the file name.
-                            xmlTextWriter.WriteElementString("Name", fvi.ToString());
+                            xmlTextWriter.WriteElementString("FileVersionInfo", fvi.ToString());
                         }
                         catch (Exception e)
                         {
@@ -356,9 +353,9 @@ namespace Talrotro.SmartClient.Util
                 string[] files = Directory.GetFiles(dir, "*.dmp");
                 foreach (string file in files)
                 {
-                    // Each file name is used as the element name. Names that are not valid XML
-                    // names cause the writer to throw, and that exception is not caught here.
-                    xmlTextWriter.WriteStartElement(Path.GetFileName(file));
+                    // Each file name is used as the element name, encoded where it is not a valid
+                    // XML name ("1.dmp" becomes "_x0031_.dmp"; XmlConvert.DecodeName reverses it).
+                    xmlTextWriter.WriteStartElement(XmlConvert.EncodeLocalName(Path.GetFileName(file)));
 
                     try
                     {
@@ -389,7 +386,7 @@ namespace Talrotro.SmartClient.Util
                 files = Directory.GetFiles(dir, "*.log");
                 foreach (string file in files)
                 {
-                    xmlTextWriter.WriteStartElement(Path.GetFileName(file));
+                    xmlTextWriter.WriteStartElement(XmlConvert.EncodeLocalName(Path.GetFileName(file)));
 
                     try
                     {
@@ -397,9 +394,8 @@ namespace Talrotro.SmartClient.Util
                         {
                             using (StreamReader sr = new StreamReader(fs))
                             {
-                                // Log text goes in through WriteRaw with no escaping, so any
-                                // markup characters in the log land in the XML unescaped.
-                                xmlTextWriter.WriteRaw(sr.ReadToEnd());
+                                // Log text is escaped, so markup characters in the log stay text.
+                                xmlTextWriter.WriteString(sr.ReadToEnd());
                             }
                         }
                     }

@@ -12,13 +12,13 @@ namespace Talrotro.SmartClient.Util
     {
         private static object GetValue(string key, string name)
         {
-            // The opened key is never disposed here, so its handle stays open until it is
-            // finalized.
-            RegistryKey jaltetraMachine = Registry.LocalMachine.OpenSubKey(key, false);
-            if (jaltetraMachine == null)
-                return null;
-            object o = jaltetraMachine.GetValue(name);
-            return o;
+            using (RegistryKey jaltetraMachine = Registry.LocalMachine.OpenSubKey(key, false))
+            {
+                if (jaltetraMachine == null)
+                    return null;
+                object o = jaltetraMachine.GetValue(name);
+                return o;
+            }
         }
 
         public static uint GetSLFlags()

@@ -80,13 +80,12 @@ namespace Talrotro.SmartClient.Util
             // The file is the temp folder plus "\Talrotro\Log\"; PrepareStream creates that folder
             // when it is missing.
             _logFile = new System.IO.FileInfo( Path.GetTempPath() + "\\Talrotro\\Log\\" + FileName);
-            // The static event fans one timer tick out to every live writer, and each writer also
-            // has its own timer.
             GmtEvent += AddGmtMarkerEntry;
             // The named mutex uses the file name, so processes writing the same log take turns.
             _logMutex = new Mutex(false, FileName);
-            // A zero due time writes a GMT marker right away, then once every interval.
-            _logTimer = new Timer(InvokeGmtEvent, null, new TimeSpan(0, 0, 0, 0), GmtMarkerUpdateInterval);
+            // The writer's own timer writes the GMT markers to this file alone: a zero due time
+            // writes one right away, then once every interval.
+            _logTimer = new Timer(AddGmtMarkerEntry, null, new TimeSpan(0, 0, 0, 0), GmtMarkerUpdateInterval);
         }
 
         #region public Methods
@@ -111,10 +110,25 @@ namespace Talrotro.SmartClient.Util
         {
             lock (SyncRoot)
             {
-                if (_logStream != null)
+                // The stream is released under the log mutex, as WriteLog uses it, so a batch
+                // being written on another thread is not cut off.
+                bool hasLock;
+                try
                 {
-                    _logStream.Dispose();
-                    _logStream = null;
+                    hasLock = _logMutex.WaitOne(2000, false);
+                }
+                catch (AbandonedMutexException)
+                {
+                    hasLock = true;
+                }
+                if (hasLock)
+                {
+                    if (_logStream != null)
+                    {
+                        _logStream.Dispose();
+                        _logStream = null;
+                    }
+                    _logMutex.ReleaseMutex();
                 }
 
                 // Dispose takes the same lock as GetInstance, so no lookup can hand out this

@@ -16,15 +16,16 @@ namespace Talrotro.SmartClient.Hosting.ConnectionCheck
                 // Without keep-alive the connection is closed after this single check, so no
                 // pooled connection is left open.
                 req.KeepAlive = false;
-                WebResponse resp = req.GetResponse();
-                XmlTextReader reader = new XmlTextReader(resp.GetResponseStream());
-                // With no resolver, DTDs and external entities in the fetched document are never
-                // fetched.
-                reader.XmlResolver = null;
-                XmlDocument doc = new XmlDocument();
-                doc.Load(reader);
-                resp.Close();
-                Check(doc);
+                using (WebResponse resp = req.GetResponse())
+                {
+                    XmlTextReader reader = new XmlTextReader(resp.GetResponseStream());
+                    // With no resolver, DTDs and external entities in the fetched document are never
+                    // fetched.
+                    reader.XmlResolver = null;
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(reader);
+                    Check(doc);
+                }
             }
             catch (WsdlException x)
             {

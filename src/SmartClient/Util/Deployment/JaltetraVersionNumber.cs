@@ -37,7 +37,7 @@ namespace Talrotro.SmartClient.Util.Deployment {
                                             int.Parse(a[1], CultureInfo.InvariantCulture),
                                             int.Parse(a[2], CultureInfo.InvariantCulture),
                                             int.Parse(a[3], CultureInfo.InvariantCulture));
-            } catch (FormatException ex) {
+            } catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException) {
                 string message = String.Format("Cannot parse JaltetraVersionNumber \"{0}\", culture={1}, UI culture={2}",
                                                 version,
                                                 CultureInfo.CurrentCulture.Name,
@@ -110,8 +110,9 @@ namespace Talrotro.SmartClient.Util.Deployment {
 		}
 
 		static public implicit operator JaltetraVersionNumber (System.Version version) {
+			// A Version without build or revision reports -1 for them; they count as 0 here.
 			return new JaltetraVersionNumber(version.Major, version.Minor,
-										version.Build, version.Revision);
+										Math.Max(0, version.Build), Math.Max(0, version.Revision));
 		}
 
 		static public explicit operator System.Version (JaltetraVersionNumber version) {
