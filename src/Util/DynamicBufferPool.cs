@@ -73,6 +73,8 @@ namespace Talrotro.Util
                 BufferPoolInternal newPool = new BufferPoolInternal(_bufSize, _numOfBufPerChunk, 1, this);
                 ++_allocCount;
                 ++_allocCountSincePrevAdjust;
+                // An allocation breaks the run of idle windows that shrinking waits for.
+                _noGrowthAdjustCount = 0;
 
                 _pools.Add(newPool);
 
