@@ -98,10 +98,10 @@ namespace Talrotro.Tests
         {
             string name = Guid.NewGuid().ToString("N");
             var acquired = new ManualResetEventSlim();
-            IDisposable first = NameLock.Aquire(name);
+            IDisposable first = NameLock.Acquire(name);
             var waiter = new Thread(() =>
             {
-                using (NameLock.Aquire(name))
+                using (NameLock.Acquire(name))
                 {
                     acquired.Set();
                 }
@@ -109,7 +109,7 @@ namespace Talrotro.Tests
             waiter.Start();
             try
             {
-                using (NameLock.Aquire(name + "-other"))
+                using (NameLock.Acquire(name + "-other"))
                 {
                     Assert.False(acquired.Wait(200));
                 }

@@ -31,7 +31,7 @@ namespace Talrotro.SmartClient.Util
         /// Blocks with no timeout until the name is free. It is not reentrant, so a second call
         /// from the same thread deadlocks.
         /// </summary>
-        public static IDisposable Aquire(string name)
+        public static IDisposable Acquire(string name)
         {
             lock(_synch)
             {
