@@ -28,9 +28,7 @@ namespace Talrotro.SmartClient.Util
         {
             // The returned stream owns the raw handle; disposing the stream closes it, so callers
             // must dispose it.
-            FileStream fileStream = new FileStream(OpenFile(path, mode, access, share), access, true);
-            
-            return fileStream;
+            return new FileStream(OpenFile(path, mode, access, share), access, true);
         }
 
         private static IntPtr OpenFile(string path, FileMode mode, FileAccess access, FileShare share)
@@ -40,7 +38,7 @@ namespace Talrotro.SmartClient.Util
             uint fileShare = (uint)share;
             // FILE_SHARE_DELETE is always added to whatever share mode the caller passed, so
             // another holder can delete or rename the file while this handle stays open.
-            fileShare |=  (uint)Win32Import.FILE_SHARE_DELETE;
+            fileShare |=  Win32Import.FILE_SHARE_DELETE;
             IntPtr handle;
 
             handle = Win32Import.CreateFile(path,
@@ -262,14 +260,14 @@ namespace Talrotro.SmartClient.Util
             foreach (var path in filePaths)
             {
                 string extWithoutDot = GetExtensionWithoutLeadingDot(path);
-                int intNum = 0;
+                int step = 0;
                 if (String.Compare(extWithoutDot, MasterFileExtension, true) == 0)
                 {
                     masterSteps[0] = path;
                 }
-                else if (int.TryParse(extWithoutDot, out intNum))
+                else if (int.TryParse(extWithoutDot, out step))
                 {
-                    masterSteps[intNum] = path;
+                    masterSteps[step] = path;
                 }
             }
 
@@ -411,24 +409,24 @@ namespace Talrotro.SmartClient.Util
             allNumbers = null;
             if (IsValidMasterPath(filePath, out fileId, out pathNumber))
             {
-                SortedList<int, bool> sLst = new SortedList<int, bool>();
+                SortedList<int, bool> masterSteps = new SortedList<int, bool>();
                 string[] existingFiles = GetExistingMasterFilePaths(Path.GetDirectoryName(filePath), fileId);
                 foreach (var fp in existingFiles)
                 {
                     string extWithoutDot = GetExtensionWithoutLeadingDot(fp);
-                    int intNum = 0;
+                    int step = 0;
                     if (String.Compare(extWithoutDot, MasterFileExtension, true) == 0)
                     {
-                        sLst[0] = false;
+                        masterSteps[0] = false;
                     }
-                    else if (int.TryParse(extWithoutDot, out intNum))
+                    else if (int.TryParse(extWithoutDot, out step))
                     {
-                        sLst[intNum] = false;
+                        masterSteps[step] = false;
                     }
                 }
                 // Keys are ascending because of the SortedList, and pathNumber is one of them
                 // whenever the file exists.
-                allNumbers = sLst.Keys.ToArray();
+                allNumbers = masterSteps.Keys.ToArray();
                 return true;
             }
             return false;
