@@ -16,8 +16,7 @@ namespace Talrotro.SmartClient.Util
       public static string ComposeSpecificVersion(string version)
       {           
          Version v = new Version(version);
-         string composedVersion = string.Format("{0},{1}", RequireSpecificVersion, v);
-         return composedVersion;
+         return string.Format("{0},{1}", RequireSpecificVersion, v);
       }
 
       public static bool GetSpecificVersion(string allowedVersions, out string version)

@@ -42,7 +42,7 @@ namespace Talrotro.SmartClient.Util
                     + "\"action\":\"" + action + "\"}";
                 Talrotro.Messaging.EventBus.TopicEvent evt = new TopicEvent();
                 evt.Topic = TOPIC_SC_CMD;
-                evt.Content = (content);
+                evt.Content = content;
                 SmartClientEventBus.EndPoint.Publish(evt);
             }
             catch (Exception ex)

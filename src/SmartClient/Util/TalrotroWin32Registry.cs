@@ -16,8 +16,7 @@ namespace Talrotro.SmartClient.Util
             {
                 if (jaltetraMachine == null)
                     return null;
-                object o = jaltetraMachine.GetValue(name);
-                return o;
+                return jaltetraMachine.GetValue(name);
             }
         }
 
