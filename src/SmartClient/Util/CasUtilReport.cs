@@ -29,17 +29,17 @@ namespace Talrotro.SmartClient.Util
             }
             // 2. Info for trusted assemblies (in CAS fully trusted levels)
             output.AppendLine("--- Trusted assemblies ---");
-            List<System.Reflection.Assembly> trustedAssemblies = new List<System.Reflection.Assembly>();
+            List<System.Reflection.Assembly> partiallyTrustedAssemblies = new List<System.Reflection.Assembly>();
             foreach (System.Reflection.Assembly asm in nonGacAssemblies)
             {
                 if (asm.IsFullyTrusted)
                     GetAsmSecurityInfo(asm, output);
                 else
-                    trustedAssemblies.Add(asm);
+                    partiallyTrustedAssemblies.Add(asm);
             }
             // 3. Info for remaining (in CAS not-fully trusted levels)
             output.AppendLine("--- Partially trusted assemblies ---");
-            foreach (System.Reflection.Assembly asm in trustedAssemblies)
+            foreach (System.Reflection.Assembly asm in partiallyTrustedAssemblies)
                 GetAsmSecurityInfo(asm, output);
         }
 
