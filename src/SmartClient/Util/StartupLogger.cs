@@ -11,7 +11,7 @@ namespace Talrotro.SmartClient.Util
             string message, string source)
         {
             // Only logs the Default category
-            if (category != 0)
+            if (category != ILoggingCategory.Infrastructure)
                 return;
 
             try
