@@ -31,12 +31,12 @@ namespace Talrotro.SmartClient.Util.Deployment {
         }
 
         public static JaltetraVersionNumber Parse(String version) {
-            string[] a = version.Split(new char[] { '.' });
+            string[] parts = version.Split(new char[] { '.' });
             try {
-                return new JaltetraVersionNumber(int.Parse(a[0], CultureInfo.InvariantCulture),
-                                            int.Parse(a[1], CultureInfo.InvariantCulture),
-                                            int.Parse(a[2], CultureInfo.InvariantCulture),
-                                            int.Parse(a[3], CultureInfo.InvariantCulture));
+                return new JaltetraVersionNumber(int.Parse(parts[0], CultureInfo.InvariantCulture),
+                                            int.Parse(parts[1], CultureInfo.InvariantCulture),
+                                            int.Parse(parts[2], CultureInfo.InvariantCulture),
+                                            int.Parse(parts[3], CultureInfo.InvariantCulture));
             } catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException) {
                 string message = String.Format("Cannot parse JaltetraVersionNumber \"{0}\", culture={1}, UI culture={2}",
                                                 version,
@@ -116,8 +116,8 @@ namespace Talrotro.SmartClient.Util.Deployment {
 		}
 
 		static public explicit operator System.Version (JaltetraVersionNumber version) {
-			return new System.Version((int)version.Major, (int)version.Minor,
-									   (int)version.Build, (int)version.Private);
+			return new System.Version(version.Major, version.Minor,
+									   version.Build, version.Private);
 		}
 
         public int Major {
