@@ -679,9 +679,9 @@ namespace Talrotro.SmartClient.Util
         }
 
         /// <summary>
-        /// Counts all instance fields, public and private alike, despite what the name suggests.
+        /// Counts all instance fields, public and private alike.
         /// </summary>
-        static int NumPrivateFields(Type type)
+        static int NumInstanceFields(Type type)
         {
             BindingFlags bindFlags = BindingFlags.Instance |
                                     BindingFlags.Public |
@@ -836,13 +836,13 @@ namespace Talrotro.SmartClient.Util
 
         public override string ToString()
         {
-            StringBuilder building = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             const string CRLF = "\r\n";            
-            building.Append("ConfigSettings").Append(CRLF);
-            building.Append(_userTerminalSettings.ToString()).Append(CRLF);
-            building.Append("LogLevel=").Append(_logLevel).Append(CRLF);
-            building.Append("ParentProcessHandle=").Append(_parentProcessHandle);
-            return building.ToString();
+            sb.Append("ConfigSettings").Append(CRLF);
+            sb.Append(_userTerminalSettings.ToString()).Append(CRLF);
+            sb.Append("LogLevel=").Append(_logLevel).Append(CRLF);
+            sb.Append("ParentProcessHandle=").Append(_parentProcessHandle);
+            return sb.ToString();
         }
 
         /// <summary>
