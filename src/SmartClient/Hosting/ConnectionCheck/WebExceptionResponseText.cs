@@ -45,9 +45,7 @@ namespace Talrotro.SmartClient.Hosting.ConnectionCheck
 
             // Returns "" when no WebException is in the chain or its Response is null; MaxSize is
             // passed straight to the reader below.
-            string sResponse = GetLimitedResponseText(wx.Response, MaxSize);
-
-            return sResponse;
+            return GetLimitedResponseText(wx.Response, MaxSize);
         }
 
         /// <summary>
