@@ -14,7 +14,7 @@ namespace Talrotro.Messaging
         /// <summary>
         /// Read when Type is TcpSocket.
         /// </summary>
-        public TcpSocketConnectioninfo TcpInfo { get; set; }
+        public TcpSocketConnectionInfo TcpInfo { get; set; }
 
         /// <summary>
         /// Makes the stream that connects to the place this info names.

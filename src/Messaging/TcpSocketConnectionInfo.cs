@@ -3,7 +3,7 @@ namespace Talrotro.Messaging
 	/// <summary>
 	/// Collection of parameteres used to open a TCP/IP Connection
 	/// </summary>
-	public struct TcpSocketConnectioninfo
+	public struct TcpSocketConnectionInfo
 	{
 		public string Host;
 		public ushort Port;

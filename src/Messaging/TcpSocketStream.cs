@@ -10,7 +10,7 @@ namespace Talrotro.Messaging
     /// </summary>
     public class TcpSocketStream : StreamBase
     {
-        public TcpSocketStream(TcpSocketConnectioninfo info)
+        public TcpSocketStream(TcpSocketConnectionInfo info)
             : base(info.Host + ":" + info.Port, null)
         {
             _info = info;
@@ -40,6 +40,6 @@ namespace Talrotro.Messaging
             }
         }
 
-        private readonly TcpSocketConnectioninfo _info;
+        private readonly TcpSocketConnectionInfo _info;
     }
 }

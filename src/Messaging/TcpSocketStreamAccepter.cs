@@ -5,11 +5,11 @@ using System.Net.Sockets;
 namespace Talrotro.Messaging
 {
     /// <summary>
-    /// Accepts TCP clients on the host and port that a <see cref="TcpSocketConnectioninfo"/> names.
+    /// Accepts TCP clients on the host and port that a <see cref="TcpSocketConnectionInfo"/> names.
     /// </summary>
     public class TcpSocketStreamAccepter : IStreamAccepter
     {
-        public TcpSocketStreamAccepter(TcpSocketConnectioninfo info)
+        public TcpSocketStreamAccepter(TcpSocketConnectionInfo info)
         {
             IPAddress address = string.IsNullOrEmpty(info.Host) ? IPAddress.Loopback : Dns.GetHostAddresses(info.Host)[0];
             _listener = new TcpListener(address, info.Port);

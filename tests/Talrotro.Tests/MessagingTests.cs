@@ -256,7 +256,7 @@ namespace Talrotro.Tests
             probe.Start();
             ushort port = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var tcp = new TcpSocketConnectioninfo { Host = "127.0.0.1", Port = port };
+            var tcp = new TcpSocketConnectionInfo { Host = "127.0.0.1", Port = port };
             _server.Answer = (ep, req) => req.Text.ToUpperInvariant();
             IConnection client = StartServerAndConnect(
                 new ConnectionInfo { Type = ConnectionType.TcpSocket, Mode = ConnectionMode.Server, TcpInfo = tcp },
