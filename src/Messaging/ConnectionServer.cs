@@ -28,7 +28,7 @@ namespace Talrotro.Messaging
         /// Gives each connection accepted from now on a service endpoint on the named channel (the
         /// empty name is the passthrough channel), with this listener and factory.
         /// </summary>
-        public void set_EventListener(string channelName, IServiceEndPointEventListener listener, IServiceMsgFactory factory)
+        public void SetEventListener(string channelName, IServiceEndPointEventListener listener, IServiceMsgFactory factory)
         {
             lock (_lock)
             {

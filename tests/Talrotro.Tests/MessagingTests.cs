@@ -102,7 +102,7 @@ namespace Talrotro.Tests
         private IConnection StartServerAndConnect(ConnectionInfo serverInfo, ConnectionInfo clientInfo)
         {
             _connectionServer = new ConnectionServer(serverInfo);
-            _connectionServer.set_EventListener("svc", _server, new TextMsgFactory());
+            _connectionServer.SetEventListener("svc", _server, new TextMsgFactory());
             _connectionServer.EventListener = _server;
             _connectionServer.Start();
             var client = new Connection(clientInfo);

@@ -369,7 +369,7 @@ namespace Talrotro.Messaging.EventBus
         {
             // NOTE: this is server-side serializer()/deserializer(). Clients may use different serializer()/deserializer() specified by themselves.
             var msgFactory = new EventBusServiceMsgFactory();
-            d_server.set_EventListener(string.Empty, this, msgFactory);
+            d_server.SetEventListener(string.Empty, this, msgFactory);
             d_server.Start();
         }
 
