@@ -192,10 +192,10 @@ namespace Talrotro.Messaging.EventBus
     /// </summary>
     internal class ClientManager : IDisposable
     {
-        public Client FindClient(IServiceEndPoint rawEndPoint, bool throwIfNull = true)
+        public Client FindClient(IServiceEndPoint endpoint, bool throwIfNull = true)
         {
             Client client = null;
-            if (d_clientsByConn.TryGetValue(rawEndPoint, out client))
+            if (d_clientsByConn.TryGetValue(endpoint, out client))
             {
                 return client;
             }
@@ -336,13 +336,13 @@ namespace Talrotro.Messaging.EventBus
         private object d_lock = new object();
         private bool d_enableMsgTrace;
 
-        public EventBusBroker(string domain, bool enableMsgTrace)
+        public EventBusBroker(string pipeName, bool enableMsgTrace)
         {
             d_enableMsgTrace = enableMsgTrace;
 
             // prepare broker info
             var processId = Process.GetCurrentProcess().Id;
-            BrokerId = $"{domain}:{processId}";
+            BrokerId = $"{pipeName}:{processId}";
 
             // create & start server with listening pipe connection
             var connInfo = new ConnectionInfo()
@@ -351,7 +351,7 @@ namespace Talrotro.Messaging.EventBus
                 Mode = ConnectionMode.Server,
                 PipeInfo = new NamedPipeConnectionInfo()
                 {
-                    PipeName = domain,  // NOTE: it is not 100% sure that client can access this named pipe.
+                    PipeName = pipeName,  // NOTE: it is not 100% sure that client can access this named pipe.
                     AllowAllUsers = true
                 }
             };
@@ -752,8 +752,7 @@ namespace Talrotro.Messaging.EventBus
         {
             try
             {
-                var status = args.Status;
-                switch (status)
+                switch (args.Status)
                 {
                     case EndPointStatus.Disconnected:
                     case EndPointStatus.Faulted:
@@ -787,9 +786,9 @@ namespace Talrotro.Messaging.EventBus
                         }
 
                         var subscriptions = d_subscriptions.FindSubscriptionsByInternalTopicId(topic.InternalTopicId);
-                        foreach (var sub2 in subscriptions)
+                        foreach (var topicSub in subscriptions)
                         {
-                            var toClient = sub2.Client;
+                            var toClient = topicSub.Client;
                             if (toClient.IsValid && toClient != client)
                             {
                                 toClient.NotifyLeave(topic, client);
