@@ -812,8 +812,6 @@ namespace Talrotro.Messaging.EventBus.Msg
 			// MemoryStream.
 			using (MemoryStream ms = new MemoryStream())
 			{
-			    byte[] json;
-				string jsonString;
 				// This StreamWriter has no explicit encoding. It uses the writer's default UTF-8
 				// without a byte-order mark, which is what keeps the "{" in the first byte.
 				using (StreamWriter sw = new StreamWriter(ms)) {
@@ -881,9 +879,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 					// the block closes.
 					sw.Write("}");
 				}
-				json = ms.ToArray();
-				jsonString = System.Text.Encoding.UTF8.GetString(json);
-				return jsonString;
+				return System.Text.Encoding.UTF8.GetString(ms.ToArray());
 			}
 		}
 
@@ -1234,8 +1230,6 @@ namespace Talrotro.Messaging.EventBus.Msg
 		{
 			using (MemoryStream ms = new MemoryStream())
 			{
-			    byte[] json;
-				string jsonString;
 				// This StreamWriter is given UTF-8 explicitly with no byte-order mark, so the
 				// output begins with "{" and reads back through this class's own FromJson.
 				using (StreamWriter sw = new StreamWriter(ms, new System.Text.UTF8Encoding(false))) {
@@ -1271,9 +1265,7 @@ namespace Talrotro.Messaging.EventBus.Msg
 					}
 					sw.Write("}");
 				}
-				json = ms.ToArray();
-				jsonString = System.Text.Encoding.UTF8.GetString(json);
-				return jsonString;
+				return System.Text.Encoding.UTF8.GetString(ms.ToArray());
 			}
 		}
 
