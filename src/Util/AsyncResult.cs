@@ -34,8 +34,8 @@ namespace Talrotro.Util
                 ManualResetEvent handle = _completionEvent;
                 if (handle == null)
                 {
-                    bool initalState = _isCompleted;
-                    ManualResetEvent newHandle = new ManualResetEvent(initalState);
+                    bool initialState = _isCompleted;
+                    ManualResetEvent newHandle = new ManualResetEvent(initialState);
 
                     // Only one thread may publish the event; a thread that loses the race closes
                     // its own handle and uses the winner's.
@@ -52,7 +52,7 @@ namespace Talrotro.Util
                         // Completion may have run between reading _isCompleted and publishing the
                         // event, when SignalWaitHandle still saw null, so the new event is set
                         // here or a waiter could block forever.
-                        if (_isCompleted && !initalState)
+                        if (_isCompleted && !initialState)
                         {
                             handle.Set();
                         }
