@@ -156,7 +156,7 @@ namespace Talrotro.Util
             {
                 // Two or more allocations in a window raise the minimum by one, up to the upper
                 // limit.
-                if (_allocCountSincePrevAdjust > 1)
+                if (_allocCountSincePrevAdjust > _growthThreshold)
                 {
                     if (_minNumOfChunks < _minNumOfChunksUpLimit)
                     {
@@ -172,7 +172,7 @@ namespace Talrotro.Util
 
                     // The minimum drops only after six consecutive windows without allocation,
                     // then the counter restarts.
-                    if (_noGrowthAdjustCount > _shrinkThreashold)
+                    if (_noGrowthAdjustCount > _shrinkThreshold)
                     {
                         if (_minNumOfChunks > _minNumOfChunksLowLimit)
                         {
@@ -208,8 +208,8 @@ namespace Talrotro.Util
         private volatile int _allocCountSincePrevAdjust;
         private volatile int _noGrowthAdjustCount;
         private const int _adjustMinIntervalSec = 30;
-        private const int _growthThreashold = 1;
-        private const int _shrinkThreashold = 5;
+        private const int _growthThreshold = 1;
+        private const int _shrinkThreshold = 5;
         private const int ReturnBufCountBeforeMinNumOfChunkAdjustment = 128;
 
         private class BufferPoolInternal
