@@ -495,10 +495,10 @@ namespace Talrotro.Util
         public TResult EndInvoke<TResult>(IAsyncResult ar, Int32 timeoutMilliseconds)
         {
             // The cast throws unless ar came from a BeginInvoke with the same TResult.
-            AsyncResult<TResult> message = (AsyncResult<TResult>)ar;
+            AsyncResult<TResult> asyncResult = (AsyncResult<TResult>)ar;
             // A timeout raises TimeoutException, and a failed method raises ApplicationException
             // wrapping its exception.
-            return message.End(timeoutMilliseconds);
+            return asyncResult.End(timeoutMilliseconds);
         }
 
 
