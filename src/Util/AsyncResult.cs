@@ -174,7 +174,7 @@ namespace Talrotro.Util
         public void End()
         {
             // A timeout of -1 makes WaitOne wait without limit.
-            End(-1);
+            End(Timeout.Infinite);
         }
 
         /// <summary>

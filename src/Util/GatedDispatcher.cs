@@ -482,7 +482,7 @@ namespace Talrotro.Util
         /// <returns>Returns the Result object.</returns>
         public TResult EndInvoke<TResult>(IAsyncResult ar)
         {
-            return EndInvoke<TResult>(ar, -1);
+            return EndInvoke<TResult>(ar, Timeout.Infinite);
         }
 
 
