@@ -39,12 +39,12 @@ namespace Talrotro.Util
 
                 if (_received == 4)
                 {
-                    int payload = ReadInt32();
-                    if (payload < 0)
+                    int payloadLength = ReadInt32();
+                    if (payloadLength < 0)
                     {
-                        throw new InvalidDataException("Bad frame length " + payload);
+                        throw new InvalidDataException("Bad frame length " + payloadLength);
                     }
-                    _frameSize = payload + 8;
+                    _frameSize = payloadLength + 8;
                 }
                 else if (_received == _frameSize)
                 {
